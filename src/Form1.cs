@@ -97,7 +97,7 @@ namespace Shopping_Cart
         
         public void getStartupSettings(){
             applicationLocation = ReadRegistry("Software\\Apps\\galteLor's Shopping Cart v 2.1","InstallDir");
-            imageLocation = applicationLocation+"\\Images\\";
+            imageLocation = Path.Combine(applicationLocation,"Images")+Path.DirectorySeparatorChar;
             multiColorFonts = ReadRegistry("Software\\galteLor's\\Shopping Cart v 2.1","MultiColorFonts");
             promptToSaveOnExitWithNonEmptyCart = ReadRegistry("Software\\galteLor's\\Shopping Cart v 2.1","PromptToSaveOnExitWithNonEmptyCart");
             strikethroughText = ReadRegistry("Software\\galteLor's\\Shopping Cart v 2.1","StrikethroughText");
@@ -111,7 +111,7 @@ namespace Shopping_Cart
             uncheckedItemColorB = Convert.ToInt32(ReadRegistry("Software\\galteLor's\\Shopping Cart v 2.1\\UncheckedItemColor","B"));
             // The Language value names a .txt file in the Languages folder under the install
             // directory.
-            languagePath = applicationLocation+"\\Languages\\"+ReadRegistry("Software\\galteLor's\\Shopping Cart v 2.1","Language")+".txt";
+            languagePath = Path.Combine(applicationLocation,"Languages",ReadRegistry("Software\\galteLor's\\Shopping Cart v 2.1","Language")+".txt");
         }
         
         public void getLanguage(){

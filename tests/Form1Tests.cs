@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Shopping_Cart.Tests
+{
+    /// <summary>
+    /// Runs Form1 as Program does, with the settings, pictures and language file that the build
+    /// ships, and answers the program's message boxes and dialogs as a user would.
+    /// </summary>
+    public class Form1Tests : IDisposable
+    {
+        static readonly string installDir = AppDomain.CurrentDomain.BaseDirectory;
+        readonly Form1 form;
+        /// <summary>
+        /// Captions of the dialogs answered, in order.
+        /// </summary>
+        readonly List<string> dialogs = new List<string>();
+
+        static Form1Tests()
+        {
+            // What the README's start command sets: the shipped settings, read as HKEY_LOCAL_MACHINE.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(installDir, "Registry"));
+        }
+
+        public Form1Tests()
+        {
+            // One program runs one Form1; the list it keeps is static.
+            Form1.cartItems.Clear();
+            form = new Form1();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+        }
+
+        static T Field<T>(Form1 form, string name)
+        {
+            return (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        static void Call(object target, string method, params object[] args)
+        {
+            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+        }
+
+        /// <summary>
+        /// Answers the next dialogs that open, one answer each: the button to click and, for a
+        /// file dialog, the file name to type.
+        /// </summary>
+        void Answer(params string[][] answers)
+        {
+            Queue<string[]> left = new Queue<string[]>(answers);
+            Form answered = null;
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f != answered && f.Visible);
+                if (dialog == null) return;
+                string[] answer = left.Dequeue();
+                if (left.Count == 0) timer.Dispose();
+                answered = dialog;
+                dialogs.Add(dialog.Text);
+                if (answer.Length > 1) dialog.Controls.OfType<ComboBox>().ElementAt(1).Text = answer[1];
+                dialog.Controls.OfType<Button>().First(b => b.Text == answer[0]).PerformClick();
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void StartTakesTheCaptionsFromTheLanguageFile()
+        {
+            form.Show();
+            Assert.Equal(new[] { "Enter new shopping item", "Add", "Item list", "Status" }, form.Controls.OfType<shoppingCartLabel>().Select(l => l.Text).Reverse());
+            Assert.Equal(new[] { "File", "Open...", "Save...", "Clear", "Exit" }, new[] { "fileMenu", "openItem", "saveItem", "clearItem", "exitMenu" }.Select(m => Field<MenuItem>(form, m).Text));
+            Assert.True(Field<TextBox>(form, "itemEntry").Focused);
+        }
+
+        [Fact]
+        public void StartWithALanguageFileTooShortShowsTheErrorAndStops()
+        {
+            RegistryKey settings = Registry.LocalMachine.CreateSubKey("Software\\galteLor's\\Shopping Cart v 2.1");
+            File.WriteAllLines(Path.Combine(installDir, "Languages", "Short.txt"), new[] { "version", "Prompt = Item", "Add = Add" });
+            settings.SetValue("Language", "Short");
+            try{
+                Answer(new[] { "OK" });
+                form.Show();
+            }
+            finally{
+                settings.SetValue("Language", "English");
+                File.Delete(Path.Combine(installDir, "Languages", "Short.txt"));
+            }
+            Assert.Equal(new[] { "Error" }, dialogs);
+            Assert.Empty(form.Controls.OfType<shoppingCartLabel>());
+            Assert.Equal("Open", Field<MenuItem>(form, "openItem").Text);
+        }
+    }
+}
