@@ -194,7 +194,7 @@ namespace Shopping_Cart
                 fs.Close();
                 // The program exits only after a file has been written. Cancelling the save dialog
                 // returns without exiting.
-                if(alsoExit == true){ Application.Exit(); }
+                if(alsoExit == true){ Application.ExitThread(); }
             }
         }
 
@@ -654,13 +654,13 @@ namespace Shopping_Cart
                                 saveCart(true);
                                 break;
                             case DialogResult.No:
-                                Application.Exit();
+                                Application.ExitThread();
                                 break;
                         }
         			}
-        			else{ Application.Exit(); }
+        			else{ Application.ExitThread(); }
         		}
-        		else{ Application.Exit(); }
+        		else{ Application.ExitThread(); }
         	}
             catch (Exception ex){
                 MessageBox.Show(ex.Message+"\r\n\r\n"+ex.InnerException,"Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);
@@ -672,10 +672,12 @@ namespace Shopping_Cart
         			if(cartItems.Count > 0){
         				switch(MessageBox.Show("Save current cart?", "Save on Exit", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1)){
         					case DialogResult.Yes:
+        						// A cancelled save dialog keeps the form open.
+        						e.Cancel = true;
         						saveCart(true);
                                 break;
                             case DialogResult.No:
-                                Application.Exit();
+                                Application.ExitThread();
                                 break;
                             // Cancelling the prompt keeps the form open.
                             case DialogResult.Cancel:
@@ -683,9 +685,9 @@ namespace Shopping_Cart
                                 break;
                         }
         			}
-        			else{ Application.Exit(); }
+        			else{ Application.ExitThread(); }
         		}
-        		else{ Application.Exit(); }
+        		else{ Application.ExitThread(); }
         	}
             catch (Exception ex){
                 MessageBox.Show(ex.Message+"\r\n\r\n"+ex.InnerException,"Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);

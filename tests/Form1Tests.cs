@@ -73,6 +73,31 @@ namespace Shopping_Cart.Tests
             timer.Start();
         }
 
+        /// <summary>
+        /// Runs the message loop as Program.Main does, with the user's steps once the window shows;
+        /// returns when the program exits.
+        /// </summary>
+        void Run(Action steps)
+        {
+            form.Shown += delegate { steps(); };
+            Application.Run(form);
+        }
+
+        /// <summary>
+        /// Types the text into the entry box and presses Enter.
+        /// </summary>
+        void Add(string text)
+        {
+            TextBox itemEntry = Field<TextBox>(form, "itemEntry");
+            itemEntry.Text = text;
+            Call(form, "itemEntry_KeyDown", itemEntry, new KeyEventArgs(Keys.Enter));
+        }
+
+        static string NewFile()
+        {
+            return Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+        }
+
         [Fact]
         public void StartTakesTheCaptionsFromTheLanguageFile()
         {
@@ -99,6 +124,46 @@ namespace Shopping_Cart.Tests
             Assert.Equal(new[] { "Error" }, dialogs);
             Assert.Empty(form.Controls.OfType<shoppingCartLabel>());
             Assert.Equal("Open", Field<MenuItem>(form, "openItem").Text);
+        }
+
+        [Fact]
+        public void ExitAsksOnceThenSavesAndExits()
+        {
+            string file = NewFile();
+            Run(delegate {
+                Add("Milk");
+                Answer(new[] { "Yes" }, new[] { "Save", file });
+                Call(form, "exitMenu_Click", form, EventArgs.Empty);
+            });
+            Assert.Equal(new[] { "Save on Exit", "Save As" }, dialogs);
+            Assert.Equal(new[] { "Milk" }, File.ReadAllLines(file));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void ExitWithAnEmptyListExitsAtOnce()
+        {
+            Run(delegate { Call(form, "exitMenu_Click", form, EventArgs.Empty); });
+            Assert.Empty(dialogs);
+        }
+
+        [Fact]
+        public void ClosingTheWindowKeepsItRunningOnCancelOrACancelledSave()
+        {
+            bool keptRunning = false;
+            Run(delegate {
+                Add("Milk");
+                Answer(new[] { "Cancel" });
+                form.Close();
+                keptRunning = form.Visible;
+                Answer(new[] { "Yes" }, new[] { "Cancel", NewFile() });
+                form.Close();
+                keptRunning &= form.Visible;
+                Answer(new[] { "No" });
+                form.Close();
+            });
+            Assert.True(keptRunning);
+            Assert.Equal(new[] { "Save on Exit", "Save on Exit", "Save As", "Save on Exit" }, dialogs);
         }
     }
 }
