@@ -181,10 +181,12 @@ namespace Shopping_Cart
                 foreach (System.Windows.Forms.Control cartControl in panel1.Controls){
                     // Only the item labels are written, not the checkboxes or separators. One line
                     // per item is written, and no checked state is saved, so a reopened list
-                    // starts all unchecked.
+                    // starts all unchecked. Each new row is brought to the front, so
+                    // panel1.Controls runs from the last row to the first, and each line goes
+                    // before the lines already written.
                     if(cartControl.Name.StartsWith("ShoppingCartItem_")){
                         shoppingCartItem tempCartItem = (shoppingCartItem)cartControl;
-                        itemsListText = itemsListText+tempCartItem.Text+"\r\n";
+                        itemsListText = tempCartItem.Text+"\r\n"+itemsListText;
                     }
                 }
                 System.IO.FileStream fs = new System.IO.FileStream(currentDate,System.IO.FileMode.Create,System.IO.FileAccess.Write);

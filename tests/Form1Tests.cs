@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -21,6 +22,10 @@ namespace Shopping_Cart.Tests
         /// Captions of the dialogs answered, in order.
         /// </summary>
         readonly List<string> dialogs = new List<string>();
+        /// <summary>
+        /// The file name that the last file dialog answered showed before it was typed over.
+        /// </summary>
+        string shownFileName;
 
         static Form1Tests()
         {
@@ -67,7 +72,11 @@ namespace Shopping_Cart.Tests
                 if (left.Count == 0) timer.Dispose();
                 answered = dialog;
                 dialogs.Add(dialog.Text);
-                if (answer.Length > 1) dialog.Controls.OfType<ComboBox>().ElementAt(1).Text = answer[1];
+                if (answer.Length > 1){
+                    ComboBox fileName = dialog.Controls.OfType<ComboBox>().ElementAt(1);
+                    shownFileName = fileName.Text;
+                    fileName.Text = answer[1];
+                }
                 dialog.Controls.OfType<Button>().First(b => b.Text == answer[0]).PerformClick();
             };
             timer.Start();
@@ -91,6 +100,22 @@ namespace Shopping_Cart.Tests
             TextBox itemEntry = Field<TextBox>(form, "itemEntry");
             itemEntry.Text = text;
             Call(form, "itemEntry_KeyDown", itemEntry, new KeyEventArgs(Keys.Enter));
+        }
+
+        /// <summary>
+        /// Clicks the row control of that name, as the user clicks a row's text or box.
+        /// </summary>
+        void Click(string name)
+        {
+            Call(form.panel1.Controls[name], "OnClick", EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The rows' texts, top to bottom as the window shows them.
+        /// </summary>
+        IEnumerable<string> Rows()
+        {
+            return form.panel1.Controls.OfType<shoppingCartItem>().OrderBy(r => r.Top).Select(r => r.Text);
         }
 
         static string NewFile()
@@ -164,6 +189,40 @@ namespace Shopping_Cart.Tests
             });
             Assert.True(keptRunning);
             Assert.Equal(new[] { "Save on Exit", "Save on Exit", "Save As", "Save on Exit" }, dialogs);
+        }
+
+        [Fact]
+        public void SaveWritesTheListTopToBottomUnderTodaysDate()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            string file = NewFile();
+            form.Show();
+            Add("Milk");
+            Add("Eggs");
+            Add("Bread");
+            Click("ShoppingCartItem_0");
+            Answer(new[] { "Save", file });
+            Call(form, "saveItem_Click", form, EventArgs.Empty);
+            Assert.Equal(DateTime.Now.ToString("M-d-yyyy"), shownFileName);
+            Assert.Equal(new[] { "Eggs", "Bread", "Milk" }, Rows());
+            Assert.Equal(Rows(), File.ReadAllLines(file));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void OpenClearsTheListThenAddsEachLineUnticked()
+        {
+            string file = NewFile();
+            File.WriteAllLines(file, new[] { "Tea", "", "Jam" });
+            form.Show();
+            Add("Milk");
+            Click("ShoppingCartItem_0");
+            Answer(new[] { "Open", file });
+            Call(form, "openItem_Click", form, EventArgs.Empty);
+            Assert.Equal(new[] { "Tea", "", "Jam" }, Rows());
+            Assert.Equal(new[] { "Tea|34", "|34", "Jam|34" }, Form1.cartItems.Cast<string>());
+            Assert.All(form.panel1.Controls.OfType<shoppingCartItemCheckBox>(), box => Assert.Same(Form1.itemUnChecked, box.Image));
+            File.Delete(file);
         }
     }
 }
