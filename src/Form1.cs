@@ -223,7 +223,9 @@ namespace Shopping_Cart
             }
             newShoppingCartItem.BackColor = System.Drawing.Color.White;
             newShoppingCartItem.Name = "ShoppingCartItem_"+counter;
-            newShoppingCartItem.Location =  new System.Drawing.Point(15,drawingPoint);
+            // Locations inside panel1 are on screen, so a scrolled list offsets them by its scroll
+            // position.
+            newShoppingCartItem.Location =  new System.Drawing.Point(15,drawingPoint+panel1.AutoScrollPosition.Y);
             panel1.Controls.Add(newShoppingCartItem);
             newShoppingCartItem.BringToFront();
             newShoppingCartItemCheckBox = new shoppingCartItemCheckBox();
@@ -231,7 +233,7 @@ namespace Shopping_Cart
             newShoppingCartItemCheckBox.Image = itemUnChecked;
             newShoppingCartItemCheckBox.Size = new Size(34,33);
             // All checkboxes share x = 420, near the right edge of the 480-pixel-wide client area.
-            newShoppingCartItemCheckBox.Location = new Point(420,drawingPoint);
+            newShoppingCartItemCheckBox.Location = new Point(420,drawingPoint+panel1.AutoScrollPosition.Y);
             newShoppingCartItemCheckBox.Name = "ShoppingCartCheckBox_"+counter;
             panel1.Controls.Add(newShoppingCartItemCheckBox);
             newShoppingCartItemCheckBox.BringToFront();
@@ -241,7 +243,7 @@ namespace Shopping_Cart
             newShoppingCartItemSeperator.Size = new Size(480,2);
             // The separator sits 40 pixels below the row top, 10 pixels above the next row at
             // drawingPoint + 50.
-            newShoppingCartItemSeperator.Location = new Point(0,drawingPoint+40);
+            newShoppingCartItemSeperator.Location = new Point(0,drawingPoint+panel1.AutoScrollPosition.Y+40);
             newShoppingCartItemSeperator.Name = "ShoppingCartSeperatorLine_"+counter;
             panel1.Controls.Add(newShoppingCartItemSeperator);
             newShoppingCartItemSeperator.BringToFront();
@@ -448,12 +450,13 @@ namespace Shopping_Cart
         	this.panel1.BackColor = System.Drawing.Color.Transparent;
         	this.panel1.Location = new System.Drawing.Point(0, 155);
         	this.panel1.Name = "panel1";
-        	this.panel1.Size = new System.Drawing.Size(505, 565);
+        	this.panel1.Size = new System.Drawing.Size(505, 381);
         	this.panel1.Paint += new System.Windows.Forms.PaintEventHandler(this.panel1_onPaint);
         	// 
         	// Form1
         	// 
         	this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+        	this.KeyPreview = true;
         	this.ClientSize = new System.Drawing.Size(480, 536);
         	this.Controls.Add(this.panel1);
         	this.Controls.Add(this.itemEntry);
@@ -617,9 +620,9 @@ namespace Shopping_Cart
             try{
                 // The AutoScrollPosition getter returns negative offsets, but the setter takes
                 // positive ones, hence the negation. Each key press moves 80 pixels.
-                if(e.KeyCode == Keys.Up){ this.AutoScrollPosition = new Point(0,-this.AutoScrollPosition.Y-80); }
-                if(e.KeyCode == Keys.Down){ this.AutoScrollPosition = new Point(0,-this.AutoScrollPosition.Y+80); }
-                if(e.KeyCode == Keys.Enter){ addNewItemToCart(itemEntry.Text,false); }
+                if(e.KeyCode == Keys.Up){ panel1.AutoScrollPosition = new Point(0,-panel1.AutoScrollPosition.Y-80); }
+                if(e.KeyCode == Keys.Down){ panel1.AutoScrollPosition = new Point(0,-panel1.AutoScrollPosition.Y+80); }
+                if(e.KeyCode == Keys.Enter && itemEntry.Text != ""){ addNewItemToCart(itemEntry.Text,false); }
             }
             catch (Exception ex){
                 MessageBox.Show(ex.Message+"\r\n\r\n"+ex.InnerException,"Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);

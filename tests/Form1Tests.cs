@@ -118,6 +118,15 @@ namespace Shopping_Cart.Tests
             return form.panel1.Controls.OfType<shoppingCartItem>().OrderBy(r => r.Top).Select(r => r.Text);
         }
 
+        /// <summary>
+        /// Presses the key in the entry box, where the focus stays.
+        /// </summary>
+        void Press(Keys key)
+        {
+            TextBox itemEntry = Field<TextBox>(form, "itemEntry");
+            Call(itemEntry, "WndProc", Message.Create(itemEntry.Handle, 0x100, (IntPtr)key, IntPtr.Zero));
+        }
+
         static string NewFile()
         {
             return Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
@@ -223,6 +232,25 @@ namespace Shopping_Cart.Tests
             Assert.Equal(new[] { "Tea|34", "|34", "Jam|34" }, Form1.cartItems.Cast<string>());
             Assert.All(form.panel1.Controls.OfType<shoppingCartItemCheckBox>(), box => Assert.Same(Form1.itemUnChecked, box.Image));
             File.Delete(file);
+        }
+
+        [Fact]
+        public void UpAndDownScrollALongListIntoView()
+        {
+            form.Show();
+            for (int i = 0; i < 12; i++) Add("Item" + i);
+            Control first = form.panel1.Controls["ShoppingCartItem_0"];
+            Control last = form.panel1.Controls["ShoppingCartItem_11"];
+            Assert.True(form.panel1.Top + last.Bottom > form.ClientSize.Height);
+            Press(Keys.Down);
+            Assert.Equal(10 - 80, first.Top);
+            Press(Keys.Down);
+            Press(Keys.Down);
+            Assert.True(form.panel1.Top + last.Bottom <= form.ClientSize.Height);
+            Add("Item12");
+            Assert.Equal(last.Top + 50, form.panel1.Controls["ShoppingCartItem_12"].Top);
+            for (int i = 0; i < 4; i++) Press(Keys.Up);
+            Assert.Equal(10, first.Top);
         }
     }
 }
