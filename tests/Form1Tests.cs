@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -158,6 +159,98 @@ namespace Shopping_Cart.Tests
             Assert.Equal(new[] { "Error" }, dialogs);
             Assert.Empty(form.Controls.OfType<shoppingCartLabel>());
             Assert.Equal("Open", Field<MenuItem>(form, "openItem").Text);
+        }
+
+        [Fact]
+        public void EnterOrTheAddPictureAddsARowUnderTheLast()
+        {
+            form.Show();
+            TextBox itemEntry = Field<TextBox>(form, "itemEntry");
+            itemEntry.Text = "Milk";
+            Press(Keys.Enter);
+            itemEntry.Text = "Eggs";
+            Call(form, "addItemToCart_Click", form, EventArgs.Empty);
+            Assert.Equal("", itemEntry.Text);
+            Assert.Equal(new[] { "Milk|34", "Eggs|34" }, Form1.cartItems.Cast<string>());
+            Assert.Equal(new[] { 10, 60 }, new[] { "ShoppingCartItem_0", "ShoppingCartItem_1" }.Select(r => form.panel1.Controls[r].Top));
+            Assert.Equal(60, form.panel1.Controls["ShoppingCartCheckBox_1"].Top);
+            Assert.Equal(100, form.panel1.Controls["ShoppingCartSeperatorLine_1"].Top);
+            Assert.Same(Form1.itemUnChecked, ((PictureBox)form.panel1.Controls["ShoppingCartCheckBox_1"]).Image);
+            Assert.Equal(Color.FromArgb(0, 0, 128), form.panel1.Controls["ShoppingCartItem_1"].ForeColor);
+        }
+
+        [Fact]
+        public void EmptyTextAddsNothing()
+        {
+            form.Show();
+            Press(Keys.Enter);
+            Call(form, "addItemToCart_Click", form, EventArgs.Empty);
+            Assert.Empty(Form1.cartItems);
+            Assert.Empty(form.panel1.Controls);
+        }
+
+        [Theory]
+        [InlineData("ShoppingCartItem_")]
+        [InlineData("ShoppingCartCheckBox_")]
+        public void ClickingARowTicksItToTheEndAndBack(string clicked)
+        {
+            form.Show();
+            foreach (string item in new[] { "Milk", "Eggs", "Bread", "Jam" }) Add(item);
+            Click(clicked + 2);
+            Click(clicked + 2);
+            Assert.Equal(new[] { "Milk|34", "Eggs|34", "Bread|40", "Jam|40" }, Form1.cartItems.Cast<string>());
+            Control jam = form.panel1.Controls["ShoppingCartItem_3"];
+            Assert.Equal(new object[] { "Jam", Form1.strikeOut, Color.FromArgb(0, 128, 0), Form1.itemChecked }, new object[] { jam.Text, jam.Font, jam.ForeColor, ((PictureBox)form.panel1.Controls["ShoppingCartCheckBox_3"]).Image });
+            Click(clicked + 3);
+            Assert.Equal(new[] { "Milk", "Eggs", "Jam", "Bread" }, Rows());
+            jam = form.panel1.Controls["ShoppingCartItem_2"];
+            Assert.Equal(new object[] { Form1.regular, Color.FromArgb(0, 0, 128), Form1.itemUnChecked }, new object[] { jam.Font, jam.ForeColor, ((PictureBox)form.panel1.Controls["ShoppingCartCheckBox_2"]).Image });
+        }
+
+        [Fact]
+        public void AnUntickedItemGoesBeforeTheFirstTickedOneOrToTheEnd()
+        {
+            form.Show();
+            Add("Milk");
+            Add("Eggs");
+            Click("ShoppingCartItem_0");
+            Click("ShoppingCartItem_0");
+            Click("ShoppingCartItem_1");
+            Assert.Equal(new[] { "Eggs|34", "Milk|40" }, Form1.cartItems.Cast<string>());
+            Click("ShoppingCartItem_1");
+            Assert.Equal(new[] { "Eggs|34", "Milk|34" }, Form1.cartItems.Cast<string>());
+            Assert.Equal(new[] { "Eggs", "Milk" }, Rows());
+        }
+
+        [Fact]
+        public void WithStrikethroughAndColoursOffATickedRowKeepsTheRegularFontInBlack()
+        {
+            form.Show();
+            Form1.strikethroughText = "0";
+            Form1.multiColorFonts = "0";
+            Add("Milk");
+            Control milk = form.panel1.Controls["ShoppingCartItem_0"];
+            Assert.Equal(Color.Black, milk.ForeColor);
+            Click("ShoppingCartItem_0");
+            Assert.Equal(new object[] { Form1.regular, Color.Black, Form1.itemChecked }, new object[] { milk.Font, milk.ForeColor, ((PictureBox)form.panel1.Controls["ShoppingCartCheckBox_0"]).Image });
+        }
+
+        [Fact]
+        public void ClearRemovesEveryRowAndTheNextStartsAtTheTop()
+        {
+            form.Show();
+            Add("Milk");
+            Add("Eggs");
+            Click("ShoppingCartItem_0");
+            Call(form, "clearItem_Click", form, EventArgs.Empty);
+            Assert.Empty(form.panel1.Controls);
+            Assert.Empty(Form1.cartItems);
+            Add("Tea");
+            Add("Jam");
+            Assert.Equal(10, form.panel1.Controls["ShoppingCartItem_0"].Top);
+            Click("ShoppingCartItem_0");
+            Assert.Equal(new[] { "Jam|34", "Tea|40" }, Form1.cartItems.Cast<string>());
+            Assert.Equal(new[] { "Jam", "Tea" }, Rows());
         }
 
         [Fact]
