@@ -46,7 +46,7 @@ namespace Shopping_Cart.Tests
             form.Dispose();
         }
 
-        static T Field<T>(Form1 form, string name)
+        T Field<T>(string name)
         {
             return (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
@@ -98,9 +98,8 @@ namespace Shopping_Cart.Tests
         /// </summary>
         void Add(string text)
         {
-            TextBox itemEntry = Field<TextBox>(form, "itemEntry");
-            itemEntry.Text = text;
-            Call(form, "itemEntry_KeyDown", itemEntry, new KeyEventArgs(Keys.Enter));
+            Field<TextBox>("itemEntry").Text = text;
+            Press(Keys.Enter);
         }
 
         /// <summary>
@@ -124,7 +123,7 @@ namespace Shopping_Cart.Tests
         /// </summary>
         void Press(Keys key)
         {
-            TextBox itemEntry = Field<TextBox>(form, "itemEntry");
+            TextBox itemEntry = Field<TextBox>("itemEntry");
             Call(itemEntry, "WndProc", Message.Create(itemEntry.Handle, 0x100, (IntPtr)key, IntPtr.Zero));
         }
 
@@ -138,8 +137,8 @@ namespace Shopping_Cart.Tests
         {
             form.Show();
             Assert.Equal(new[] { "Enter new shopping item", "Add", "Item list", "Status" }, form.Controls.OfType<shoppingCartLabel>().Select(l => l.Text).Reverse());
-            Assert.Equal(new[] { "File", "Open...", "Save...", "Clear", "Exit" }, new[] { "fileMenu", "openItem", "saveItem", "clearItem", "exitMenu" }.Select(m => Field<MenuItem>(form, m).Text));
-            Assert.True(Field<TextBox>(form, "itemEntry").Focused);
+            Assert.Equal(new[] { "File", "Open...", "Save...", "Clear", "Exit" }, new[] { "fileMenu", "openItem", "saveItem", "clearItem", "exitMenu" }.Select(m => Field<MenuItem>(m).Text));
+            Assert.True(Field<TextBox>("itemEntry").Focused);
         }
 
         [Fact]
@@ -158,16 +157,15 @@ namespace Shopping_Cart.Tests
             }
             Assert.Equal(new[] { "Error" }, dialogs);
             Assert.Empty(form.Controls.OfType<shoppingCartLabel>());
-            Assert.Equal("Open", Field<MenuItem>(form, "openItem").Text);
+            Assert.Equal("Open", Field<MenuItem>("openItem").Text);
         }
 
         [Fact]
         public void EnterOrTheAddPictureAddsARowUnderTheLast()
         {
             form.Show();
-            TextBox itemEntry = Field<TextBox>(form, "itemEntry");
-            itemEntry.Text = "Milk";
-            Press(Keys.Enter);
+            Add("Milk");
+            TextBox itemEntry = Field<TextBox>("itemEntry");
             itemEntry.Text = "Eggs";
             Call(form, "addItemToCart_Click", form, EventArgs.Empty);
             Assert.Equal("", itemEntry.Text);
