@@ -115,34 +115,35 @@ namespace Shopping_Cart
         }
         
         public void getLanguage(){
-            StreamReader readLanguage = File.OpenText(languagePath);
-            // The first line is skipped. The next nine lines must come in exactly this order:
-            // prompt, add, list, status, file, open, save, clear, exit.
-            string lineRead = readLanguage.ReadLine();
-            //read first line, skipping version information
-            lineRead = readLanguage.ReadLine();
-            // Each value starts two characters after the first "=", which assumes one space after
-            // it. For "Add = Add", the "=" is at 4, so Substring(6) gives "Add". A line with no
-            // "=" loses only its first character. A file that is too short gives a null line and
-            // throws, and Form1_Load shows the error.
-            enterNewShoppingItemL = lineRead.Substring(lineRead.IndexOf("=")+2);
-            lineRead = readLanguage.ReadLine();
-            addL = lineRead.Substring(lineRead.IndexOf("=")+2);
-            lineRead = readLanguage.ReadLine();
-            itemListL = lineRead.Substring(lineRead.IndexOf("=")+2);
-            lineRead = readLanguage.ReadLine();
-            statusL = lineRead.Substring(lineRead.IndexOf("=")+2);
-            lineRead = readLanguage.ReadLine();
-            fileMenuL = lineRead.Substring(lineRead.IndexOf("=")+2);
-            lineRead = readLanguage.ReadLine();
-            openMenuItemL = lineRead.Substring(lineRead.IndexOf("=")+2);
-            lineRead = readLanguage.ReadLine();
-            saveMenuItemL = lineRead.Substring(lineRead.IndexOf("=")+2);
-            lineRead = readLanguage.ReadLine();
-            clearMenuItemL = lineRead.Substring(lineRead.IndexOf("=")+2);
-            lineRead = readLanguage.ReadLine();
-            exitMenuL = lineRead.Substring(lineRead.IndexOf("=")+2);
-            readLanguage.Close();
+            using(StreamReader readLanguage = File.OpenText(languagePath)){
+                // The first line is skipped. The next nine lines must come in exactly this order:
+                // prompt, add, list, status, file, open, save, clear, exit.
+                string lineRead = readLanguage.ReadLine();
+                //read first line, skipping version information
+                lineRead = readLanguage.ReadLine();
+                // Each value starts two characters after the first "=", which assumes one space after
+                // it. For "Add = Add", the "=" is at 4, so Substring(6) gives "Add". A line with no
+                // "=" loses only its first character. A file that is too short gives a null line and
+                // throws, and Form1_Load shows the error.
+                enterNewShoppingItemL = lineRead.Substring(lineRead.IndexOf("=")+2);
+                lineRead = readLanguage.ReadLine();
+                addL = lineRead.Substring(lineRead.IndexOf("=")+2);
+                lineRead = readLanguage.ReadLine();
+                itemListL = lineRead.Substring(lineRead.IndexOf("=")+2);
+                lineRead = readLanguage.ReadLine();
+                statusL = lineRead.Substring(lineRead.IndexOf("=")+2);
+                lineRead = readLanguage.ReadLine();
+                fileMenuL = lineRead.Substring(lineRead.IndexOf("=")+2);
+                lineRead = readLanguage.ReadLine();
+                openMenuItemL = lineRead.Substring(lineRead.IndexOf("=")+2);
+                lineRead = readLanguage.ReadLine();
+                saveMenuItemL = lineRead.Substring(lineRead.IndexOf("=")+2);
+                lineRead = readLanguage.ReadLine();
+                clearMenuItemL = lineRead.Substring(lineRead.IndexOf("=")+2);
+                lineRead = readLanguage.ReadLine();
+                exitMenuL = lineRead.Substring(lineRead.IndexOf("=")+2);
+                readLanguage.Close();
+            }
         }
         
         public static string ReadRegistry(string registryPath, string registryKey){
@@ -474,7 +475,7 @@ namespace Shopping_Cart
         
         protected override void OnPaint(PaintEventArgs e) {
             try{
-                e.Graphics.DrawImage(background, 0, 0);
+                if(background != null){ e.Graphics.DrawImage(background, 0, 0); }
             }
             catch (Exception ex){
                 MessageBox.Show(ex.Message+"\r\n\r\n"+ex.InnerException,"Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);
@@ -503,6 +504,7 @@ namespace Shopping_Cart
                 // Each label is as wide as its translated text in the 8-point font, so longer
                 // translations widen the label instead of being cut off.
                 textLengthPixels = g.MeasureString(newShoppingCartLabel.Text,labelFont).Width;
+                g.Dispose();
                 int pixels = (int)(textLengthPixels)+1;
                 newShoppingCartLabel.ForeColor = Color.Black;
                 newShoppingCartLabel.BackColor = Color.Black;
@@ -516,6 +518,7 @@ namespace Shopping_Cart
                 g = CreateGraphics();
                 textLengthPixels = 0;
                 textLengthPixels = g.MeasureString(newShoppingCartLabel2.Text,labelFont).Width;
+                g.Dispose();
                 pixels = (int)(textLengthPixels)+1;
                 newShoppingCartLabel2.ForeColor = Color.Black;
                 newShoppingCartLabel2.BackColor = Color.Black;
@@ -529,6 +532,7 @@ namespace Shopping_Cart
                 g = CreateGraphics();
                 textLengthPixels = 0;
                 textLengthPixels = g.MeasureString(newShoppingCartLabel3.Text,labelFont).Width;
+                g.Dispose();
                 pixels = (int)(textLengthPixels)+1;
                 newShoppingCartLabel3.ForeColor = Color.Black;
                 newShoppingCartLabel3.BackColor = Color.Black;
@@ -542,6 +546,7 @@ namespace Shopping_Cart
                 g = CreateGraphics();
                 textLengthPixels = 0;
                 textLengthPixels = g.MeasureString(newShoppingCartLabel4.Text,labelFont).Width;
+                g.Dispose();
                 pixels = (int)(textLengthPixels)+1;
                 newShoppingCartLabel4.ForeColor = Color.Black;
                 newShoppingCartLabel4.BackColor = Color.Black;
@@ -641,7 +646,7 @@ namespace Shopping_Cart
         private void panel1_onPaint(object sender, System.Windows.Forms.PaintEventArgs e){
         	try{
         		// Draws the 480x541 pixel top-left region of the image at the panel's origin.
-        		e.Graphics.DrawImage(itemBackground, 0, 0,new Rectangle(0, 0, 480, 541), GraphicsUnit.Pixel);
+        		if(itemBackground != null){ e.Graphics.DrawImage(itemBackground, 0, 0,new Rectangle(0, 0, 480, 541), GraphicsUnit.Pixel); }
         	}
             catch (Exception ex){
                 MessageBox.Show(ex.Message+"\r\n\r\n"+ex.InnerException,"Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);

@@ -5,7 +5,7 @@ namespace Shopping_Cart
 {
     static class Program
     {
-        [MTAThread]
+        [STAThread]
         static void Main()
         {
             // Blocks running the message loop until Form1 closes, ending the program.

@@ -97,7 +97,7 @@ namespace Shopping_Cart
                 {
                     case ContentAlignment.TopCenter:
                         format.Alignment = StringAlignment.Center;
-                        format.LineAlignment = StringAlignment.Center;
+                        format.LineAlignment = StringAlignment.Near;
                         break;
                     case ContentAlignment.TopLeft:
                         format.Alignment = StringAlignment.Near;
@@ -105,7 +105,7 @@ namespace Shopping_Cart
                         break;
                     case ContentAlignment.TopRight:
                         format.Alignment = StringAlignment.Far;
-                        format.LineAlignment = StringAlignment.Far;
+                        format.LineAlignment = StringAlignment.Near;
                         break;
                 }
             }
@@ -164,7 +164,7 @@ namespace Shopping_Cart
                 {
                     case ContentAlignment.TopCenter:
                         format.Alignment = StringAlignment.Center;
-                        format.LineAlignment = StringAlignment.Center;
+                        format.LineAlignment = StringAlignment.Near;
                         break;
                     case ContentAlignment.TopLeft:
                         format.Alignment = StringAlignment.Near;
@@ -172,7 +172,7 @@ namespace Shopping_Cart
                         break;
                     case ContentAlignment.TopRight:
                         format.Alignment = StringAlignment.Far;
-                        format.LineAlignment = StringAlignment.Far;
+                        format.LineAlignment = StringAlignment.Near;
                         break;
                 }
             }
@@ -316,6 +316,7 @@ namespace Shopping_Cart
                         shoppingCartCheckBox.Size = new Size(40, 34);
                         break;
                 }
+                g.Dispose();
             }
         }
 
@@ -474,6 +475,7 @@ namespace Shopping_Cart
                         shoppingCartCheckBox.Size = new Size(40, 34);
                         break;
                 }
+                g.Dispose();
             }
         }
     }
