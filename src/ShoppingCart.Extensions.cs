@@ -190,11 +190,9 @@ namespace Shopping_Cart
             int _idnumber = Convert.ToInt32(this.Name.Replace("ShoppingCartItem_", ""));
             shoppingCartItem shoppingCartItem = null;
             shoppingCartItemCheckBox shoppingCartCheckBox = null;
-            PictureBox shoppingCartSeperatorLine = null;
             foreach (Control control in this.Parent.Controls)
             {
                 if (control.Name == "ShoppingCartCheckBox_" + _idnumber) shoppingCartCheckBox = (shoppingCartItemCheckBox)control;
-                else if (control.Name == "ShoppingCartSeperatorLine_" + _idnumber) shoppingCartSeperatorLine = (PictureBox)control;
             }
             // The checkbox width is the only tick state read here: 40 means ticked and 34 means
             // unticked. Any other width leaves the list unchanged, but the redraw below still
@@ -364,12 +362,10 @@ namespace Shopping_Cart
             int _idnumber = Convert.ToInt32(this.Name.Replace("ShoppingCartCheckBox_", ""));
             shoppingCartItem shoppingCartItem = null;
             shoppingCartItemCheckBox shoppingCartCheckBox = null;
-            PictureBox shoppingCartSeperatorLine = null;
             foreach (Control control in this.Parent.Controls)
             {
                 if (control.Name == "ShoppingCartItem_" + _idnumber) shoppingCartItem = (shoppingCartItem)control;
                 else if( control.Name == "ShoppingCartCheckBox_" + _idnumber) shoppingCartCheckBox = (shoppingCartItemCheckBox)control;
-                else if( control.Name == "ShoppingCartSeperatorLine_" + _idnumber) shoppingCartSeperatorLine = (PictureBox)control;
             }
             // Width 40 means ticked and 34 means unticked; other widths skip the toggle.
             switch (shoppingCartCheckBox.Width)
