@@ -588,13 +588,13 @@ namespace Shopping_Cart
             		// The list is cleared first so that counter, drawingPoint and cartItems
             		// restart at 0, 10 and empty for the loaded lines.
             		clearCart();
-                    string currentLine = openFileDialog1.FileName;
-                    System.IO.FileStream fs = new System.IO.FileStream(currentLine,System.IO.FileMode.Open,System.IO.FileAccess.Read);
+                    string fileName = openFileDialog1.FileName;
+                    System.IO.FileStream fs = new System.IO.FileStream(fileName,System.IO.FileMode.Open,System.IO.FileAccess.Read);
                     System.IO.StreamReader readShoppingList = new System.IO.StreamReader(fs);
-            		object lineRead = readShoppingList.ReadLine();
+            		string lineRead = readShoppingList.ReadLine();
             		while(lineRead != null){
             			// Every line, including a blank one, becomes one unchecked row.
-            			addNewItemToCart(lineRead.ToString(),true);
+            			addNewItemToCart(lineRead,true);
             			lineRead = readShoppingList.ReadLine();
             		}
             		readShoppingList.Close();
