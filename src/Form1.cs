@@ -147,13 +147,11 @@ namespace Shopping_Cart
         }
         
         public static string ReadRegistry(string registryPath, string registryKey){
-            string registryValue = "";
             RegistryKey rk = Registry.LocalMachine.OpenSubKey(registryPath);
             // OpenSubKey returns null for a missing key and GetValue returns null for a missing
             // value. Either way the call throws here, so every setting has to exist under
             // HKEY_LOCAL_MACHINE.
-            registryValue = rk.GetValue(registryKey).ToString();
-            return registryValue;
+            return rk.GetValue(registryKey).ToString();
         }
         
         private void clearCart(){
