@@ -142,7 +142,6 @@ namespace Shopping_Cart
                 clearMenuItemL = lineRead.Substring(lineRead.IndexOf("=")+2);
                 lineRead = readLanguage.ReadLine();
                 exitMenuL = lineRead.Substring(lineRead.IndexOf("=")+2);
-                readLanguage.Close();
             }
         }
         
